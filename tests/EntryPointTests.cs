@@ -90,6 +90,7 @@ namespace Plugin.Tests
         [InlineData(LogEventLevel.Debug, false, "Warn")]
         [InlineData(LogEventLevel.Error, false, "Error")]
         [InlineData(LogEventLevel.Error, true, "Error")]
+        [InlineData(LogEventLevel.Fatal, true, "Error")]
         public void SinkWritesEachLevelToHostLog(LogEventLevel level, bool withException, string expected)
         {
             var exception = withException ? new InvalidOperationException() : null;

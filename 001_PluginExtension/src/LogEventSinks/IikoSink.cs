@@ -26,15 +26,15 @@ namespace Plugin.Extension.LogEventSinks
             // A null provider renders with the current culture.
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // Checked before the plain Error case so an attached exception is handed to the host
-            // log instead of being dropped.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Checked before the plain Error and Fatal case so an attached exception is handed to
+            // the host log instead of being dropped.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
                 return;
             }
 
-            if (logEvent.Level == LogEventLevel.Error)
+            if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(message);
                 return;
@@ -46,8 +46,8 @@ namespace Plugin.Extension.LogEventSinks
                 return;
             }
 
-            // Every level other than Error and Information lands here, so Fatal, Debug and Verbose
-            // are all written to the host log as warnings.
+            // Error and Fatal are written as errors above; Warning, Debug and Verbose are all
+            // written to the host log as warnings.
             PluginContext.Log.Warn(message);
         }
     }
