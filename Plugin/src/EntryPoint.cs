@@ -36,9 +36,9 @@ namespace Plugin {
 
         private void ShowStartInfo() {
             try {
-                const string projectName = "iiko-ixtano";
-                const string releaseVersion = "0.5.48";
-                const string releaseType = "dev";
+                const string projectName = Consts.ProjectName;
+                const string releaseVersion = Consts.ReleaseVersion;
+                const string releaseType = Consts.ReleaseType;
                 const string template = "Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}";
                 // Logged at Warning so that the start message reaches Sentry as an event, because
                 // Information is only a breadcrumb.
@@ -59,12 +59,12 @@ namespace Plugin {
         }
 
         private static void InitializeLogger() {
-            const string projectName = "iiko-ixtano";
-            const string releaseVersion = "0.5.48";
-            const string releaseType = "dev";
+            const string projectName = Consts.ProjectName;
+            const string releaseVersion = Consts.ReleaseVersion;
+            const string releaseType = Consts.ReleaseType;
             Serilog.Log.Logger = new Serilog.LoggerConfiguration()
                 .Enrich.WithProperty( "ProjectName", projectName )
-                .Enrich.WithProperty( "SourceName", "plugin" )
+                .Enrich.WithProperty( "SourceName", Consts.SourceName )
                 .Enrich.WithProperty( "ReleaseVersion", releaseVersion )
                 .Enrich.WithProperty( "ReleaseType", releaseType )
                 .WriteTo.Sentry(
@@ -80,7 +80,7 @@ namespace Plugin {
                         // only as breadcrumbs, up to 300 per event.
                         item.MinimumEventLevel = LogEventLevel.Warning;
                         item.DefaultTags.Add( "ProjectName", projectName );
-                        item.DefaultTags.Add( "SourceName", "plugin" );
+                        item.DefaultTags.Add( "SourceName", Consts.SourceName );
                         item.DefaultTags.Add( "ReleaseVersion", releaseVersion );
                         item.DefaultTags.Add( "ReleaseType", releaseType );
                         AddIikoTags( item );
