@@ -95,8 +95,7 @@ namespace Plugin {
         /// here, logger setup fails and the constructor's catch skips the rest of startup.
         /// </summary>
         private static void AddIikoTags( SentrySerilogOptions item ) {
-            Guid self = PluginContext.Operations.GetHostAgentId();
-            item.DefaultTags.Add( "HostAgentId", self.ToString() );
+            item.DefaultTags.Add( "HostAgentId", PluginContext.Operations.GetHostAgentId().ToString() );
             ITerminal terminal = PluginContext.Operations.GetHostTerminal();
             item.DefaultTags.Add( "TerminalId", terminal.Id.ToString() );
             item.DefaultTags.Add( "TerminalName", terminal.Name );
